@@ -96,12 +96,14 @@ public class ClickGame : Singleton<ClickGame> {
         // destroyed game from receiving calls.
         PlayerDataManager.OnApplicationResumed += HandleApplicationResumed;
         IsoTileHandler.OnDirtLayerDestroyed += HandleDirtLayerDestroyed;
+        dirtBlocksClickAreaUiItem.OnClick += HandleDirtBlocksClickAreaClicked;
     }
     
 	//##########################################################
 	private void OnDisable() {
         PlayerDataManager.OnApplicationResumed -= HandleApplicationResumed;
         IsoTileHandler.OnDirtLayerDestroyed -= HandleDirtLayerDestroyed;
+        dirtBlocksClickAreaUiItem.OnClick -= HandleDirtBlocksClickAreaClicked;
 	}
 
 	//##########################################################

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+//##########################################################
+
+public class CalloutManager : Singleton<CalloutManager> {
+    // Nothing in the game shows a callout yet.
+    public bool calloutIsShowing { get { return false; } }
+}

@@ -1,0 +1,4 @@
+// The data a popup or dialog is shown with.
+public interface IGuiData
+{
+}

@@ -1,0 +1,6 @@
+public enum ItemDropType {
+    COIN,
+    PENDING_FOSSIL,
+    CORE_SAMPLE,
+    RUBY
+}

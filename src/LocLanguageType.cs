@@ -1,0 +1,10 @@
+// The order is the order of the language columns in Resources/strings.
+public enum LocLanguageType {
+    English,
+    BrazilianPortuguese,
+    Russian,
+    French,
+    German,
+    Italian,
+    SpanishLatinAmerica
+}

@@ -1,0 +1,9 @@
+public enum PlayerStatType {
+    ClickDamage,
+    Dps,
+    CriticalChance,
+    CriticalDamageMultiplier,
+    NumTapsPerActualTap,
+    AwayMoneyMultiplier,
+    RubyDropNumDiamonds
+}

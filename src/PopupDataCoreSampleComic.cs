@@ -1,0 +1,9 @@
+public class PopupDataCoreSampleComic : IGuiData
+{
+	public readonly UiTransitionType transitionType;
+
+	public PopupDataCoreSampleComic( UiTransitionType transitionType )
+	{
+		this.transitionType = transitionType;
+	}
+}

@@ -1,0 +1,9 @@
+public class PopupDataSpecialAdOffer : IGuiData
+{
+	public readonly int defAdOfferId;
+
+	public PopupDataSpecialAdOffer( int defAdOfferId )
+	{
+		this.defAdOfferId = defAdOfferId;
+	}
+}

@@ -1,0 +1,5 @@
+//##########################################################
+
+// The licence texts live in the scene.
+public class SettingsLicensesScrollingList : ScrollingList {
+}

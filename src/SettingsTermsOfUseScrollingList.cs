@@ -1,0 +1,5 @@
+//##########################################################
+
+// The terms of use live in the scene.
+public class SettingsTermsOfUseScrollingList : ScrollingList {
+}

@@ -1,0 +1,5 @@
+public enum UiTransitionType
+{
+	None,
+	Grow
+}
