@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Host.Reset();
+		AppStoreBilling.ownedProductIdsForTest.Clear();
 		Application.logMessageReceived += RecordException;
 	}
 

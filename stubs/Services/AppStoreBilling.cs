@@ -4,10 +4,8 @@ using System.Collections.Generic;
 
 public static class AppStoreBilling
 {
-	private static readonly List<string> mOwnedProductIds = new List<string>();
+	// test only: the products the player owns
+	public static readonly List<string> ownedProductIdsForTest = new List<string>();
 
-	// test only: the player owns this product
-	public static void GiveProductForTest(string productId) { mOwnedProductIds.Add(productId); }
-
-	public static void RestorePurchases(System.Action<string[]> done) { done(mOwnedProductIds.ToArray()); }
+	public static void RestorePurchases(System.Action<string[]> done) { done(ownedProductIdsForTest.ToArray()); }
 }

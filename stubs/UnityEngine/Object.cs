@@ -108,13 +108,15 @@ namespace UnityEngine
 			if (was != activeInHierarchy) { Propagate(!was); }
 		}
 
+		// children made by these messages were activated on their own, so only the earlier ones are passed on
 		internal void Propagate(bool active)
 		{
+			Transform[] children = transform.mChildren.ToArray();
 			foreach (Component c in mComponents.ToArray())
 			{
 				if (c is Behaviour b && !b.mDestroyed) { b.Activate(active); }
 			}
-			foreach (Transform child in transform.mChildren.ToArray())
+			foreach (Transform child in children)
 			{
 				if (child.gameObject.mActiveSelf) { child.gameObject.Propagate(active); }
 			}
