@@ -241,6 +241,40 @@ public class DiggingTests : GameTest
 		Assert.Equal(3, Data.diamonds);
 	}
 
+	private class Thrower : MonoBehaviour
+	{
+		void Update() { throw new System.InvalidOperationException("broken"); }
+	}
+
+	[Fact]
+	public void AfterAnExceptionTapsDealNoDamage()
+	{
+		Start();
+		OnlyPlainClicks();
+		double hp = Game.dirtLayerLogic.hp;
+		new GameObject("thrower").AddComponent<Thrower>();
+		Host.RunFrame();
+		Tap();
+		Assert.Equal(hp, Game.dirtLayerLogic.hp);
+		Assert.Equal(new[] { "InvalidOperationException: broken" }, loggedExceptions.Distinct());
+		loggedExceptions.Clear();
+	}
+
+	[Fact]
+	public void DamageNumbersGoBackToThePoolAndAreShownAgain()
+	{
+		Start();
+		OnlyPlainClicks();
+		Tap();
+		DamageNumber first = Host.FindAll<DamageNumber>().Last();
+		int made = Host.FindAll<DamageNumber>().Count;
+		Host.RunSeconds(1f);
+		Assert.False(first.gameObject.activeSelf);
+		Tap();
+		Assert.True(first.gameObject.activeSelf);
+		Assert.Equal(made, Host.FindAll<DamageNumber>().Count);
+	}
+
 	[Fact]
 	public void EscapeQuitsOnlyWhenNothingIsOpen()
 	{

@@ -10,7 +10,7 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-	private readonly List<string> mExceptions = new List<string>();
+	protected readonly List<string> loggedExceptions = new List<string>();
 
 	protected GameTest()
 	{
@@ -23,12 +23,12 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Application.logMessageReceived -= RecordException;
-		Assert.Empty(mExceptions);
+		Assert.Empty(loggedExceptions);
 	}
 
 	private void RecordException(string condition, string stackTrace, LogType type)
 	{
-		if (type == LogType.Exception) { mExceptions.Add(condition); }
+		if (type == LogType.Exception) { loggedExceptions.Add(condition); }
 	}
 
 	protected static PlayerDataManager Data { get { return PlayerDataManager.Instance; } }

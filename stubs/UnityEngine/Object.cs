@@ -16,10 +16,8 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Host.Destroy(obj); }
 
-		public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-
 		// copies the object with what lies below it; references inside the copy point at the copied parts
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
+		public static T Instantiate<T>(T original, Transform parent = null) where T : Object
 		{
 			GameObject source = original as GameObject ?? (original as Component).gameObject;
 			var copies = new Dictionary<Object, Object>();
@@ -191,8 +189,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return mParent; } set { SetParent(value); } }
-		public int childCount { get { return mChildren.Count; } }
-		public Transform GetChild(int index) { return mChildren[index]; }
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{
