@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Application.logMessageReceived -= RecordException;
+		System.IO.Directory.Delete(Application.persistentDataPath, true);
 		Assert.Empty(loggedExceptions);
 	}
 
