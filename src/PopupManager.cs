@@ -1,13 +1,10 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Keeps the stack of open popups; the top one is the one the player sees.
 /// </summary>
-public class PopupManager : Singleton<PopupManager>
+public class PopupManager : PopupStack<PopupManager>
 {
-	private readonly List<PopupBase> mPopupStack = new List<PopupBase>();
-
 	/// <summary>
 	/// Makes popup T after the delay, gives it the data and puts it on top. There is no overlay or transition
 	/// art, so the overlay and transition arguments change nothing.
@@ -16,28 +13,17 @@ public class PopupManager : Singleton<PopupManager>
 	{
 		if( delaySeconds > 0f )
 		{
-			this.CallActionDelayed( () => ShowPopupOnStack<T>( popupData, showOverlay, 0f, transitionSeconds ), delaySeconds );
+			this.CallActionDelayed( () => Push<T>( popupData ), delaySeconds );
 			return;
 		}
-
-		GameObject popupObject = new GameObject( typeof(T).Name );
-		popupObject.transform.SetParent( transform );
-		T popup = popupObject.AddComponent<T>();
-		mPopupStack.Add( popup );
-		popup.SetData( popupData );
+		Push<T>( popupData );
 	}
 
 	// closes the top popup
 	public void DismissPopup()
 	{
-		if( mPopupStack.Count == 0 )
-		{
-			return;
-		}
-		PopupBase popup = mPopupStack[mPopupStack.Count - 1];
-		mPopupStack.RemoveAt( mPopupStack.Count - 1 );
-		Destroy( popup.gameObject );
+		PopTop();
 	}
 
-	public bool isPopupShowing { get { return mPopupStack.Count > 0; } }
+	public bool isPopupShowing { get { return anyShowing; } }
 }
