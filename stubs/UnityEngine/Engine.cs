@@ -63,7 +63,7 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
 		public static int targetFrameRate = -1;
-		public static string persistentDataPath { get; internal set; } = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "ClickGame")).FullName;
+		public static string persistentDataPath { get; internal set; } = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "ClickGame")).FullName;
 		public static void Quit() { Host.quitRequested = true; }
 		public static void OpenURL(string url) { Host.openedUrls.Add(url); }
 		internal static void Log(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
