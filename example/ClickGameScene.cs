@@ -33,6 +33,14 @@ public static class ClickGameScene
 		clickGameObject.SetActive(true);
 	}
 
+	// the player touches the middle of the dirt click area in the next frame
+	public static void TouchDirt()
+	{
+		Transform area = ClickGame.Instance.dirtBlocksClickAreaUiItem.transform;
+		Vector3 size = area.GetComponent<BoxCollider>().size;
+		Host.AddTouch(new Vector2(area.position.x + size.x / 2f, area.position.y + size.y / 2f));
+	}
+
 	// a prefab: an inactive object holding its component
 	private static T Prefab<T>() where T : Component
 	{

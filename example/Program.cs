@@ -18,12 +18,10 @@ while (!Host.quitRequested && (line = Console.ReadLine()) != null)
 	switch (words[0])
 	{
 		case "tap":
-			// a touch in the middle of the dirt click area, one a frame
-			Transform area = ClickGame.Instance.dirtBlocksClickAreaUiItem.transform;
-			Vector3 size = area.GetComponent<BoxCollider>().size;
+			// one touch a frame
 			for (int i = arg == null ? 1 : int.Parse(arg); i > 0; i--)
 			{
-				Host.AddTouch(new Vector2(area.position.x + size.x / 2f, area.position.y + size.y / 2f));
+				ClickGameScene.TouchDirt();
 				Host.RunFrame();
 			}
 			break;

@@ -62,11 +62,9 @@ public abstract class GameTest : IDisposable
 
 	protected static void Tap(int times = 1)
 	{
-		Transform area = Game.dirtBlocksClickAreaUiItem.transform;
-		Vector3 size = area.GetComponent<BoxCollider>().size;
 		for (int i = 0; i < times; i++)
 		{
-			Host.AddTouch(new Vector2(area.position.x + size.x / 2f, area.position.y + size.y / 2f));
+			ClickGameScene.TouchDirt();
 			Host.RunFrame();
 		}
 	}
