@@ -137,7 +137,7 @@ public class ClickGame : Singleton<ClickGame> {
         float xMax = dirtBlocksClickAreaUiItem.transform.position.x + bc.size.x;
         float y = dirtBlocksClickAreaUiItem.transform.position.y - 100f;
         float yMax = dirtBlocksClickAreaUiItem.transform.position.y + bc.size.y - 150f;
-        mAutoClickAreaBounds = new Rect(x, y, xMax, yMax);
+        mAutoClickAreaBounds = new Rect(x, y, xMax - x, yMax - y);
         mTouchAreaBounds = new Rect(dirtBlocksClickAreaUiItem.transform.position.x, dirtBlocksClickAreaUiItem.transform.position.y, bc.size.x, bc.size.y);
 
         mAutoClickX = mAutoClickAreaBounds.x + mAutoClickAreaBounds.width / 2f - 15f;

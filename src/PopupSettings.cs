@@ -673,7 +673,7 @@ public class PopupSettings : PopupBase
 				break;
 
 			default:
-				Debug.LogError( "PopupSettings.UpdateLanguageFlagSprite - unhandled LocLanguageType {0}", Singleton<PlayerDataManager>.Instance.currentLanguage );
+				Debug.LogErrorFormat( "PopupSettings.UpdateLanguageFlagSprite - unhandled LocLanguageType {0}", Singleton<PlayerDataManager>.Instance.currentLanguage );
 				break;
 		}
 	}

@@ -72,7 +72,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(message.ToString(), LogType.Log); }
-		public static void LogError(object message, params object[] args) { Write(args.Length > 0 ? string.Format(message.ToString(), args) : message.ToString(), LogType.Error); }
+		public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Error); }
 
 		private static void Write(string message, LogType type)
 		{
