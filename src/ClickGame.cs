@@ -210,7 +210,7 @@ public class ClickGame : Singleton<ClickGame> {
 	//##########################################################
 	// we want the clickable area to start below the top area used for top console stuff
 	private void ResizeDirtBlocksClickArea() {
-        float yPos = mGameHud.scrollingListsTopY + HERO_SLEEP_TIME;
+        float yPos = mGameHud.scrollingListsTopY + 30f;
         var sprite = dirtBlocksClickAreaUiItem.GetComponent<tk2dSlicedSprite>();
 		sprite.dimensions = new Vector2(Helpers.ScreenExtentsWidth - 80, (Helpers.ScreenExtentsHeight - yPos) * 0.8f );
         sprite.transform.SetPositionXY((Helpers.ScreenExtentsWidth - sprite.dimensions.x) / 2f, yPos);
@@ -583,7 +583,7 @@ public class ClickGame : Singleton<ClickGame> {
                 }
                 else {
                     // no prestige yet, don't allow worms until layer 10
-                    if (mCurPlanetData.curLayerId >= MAX_FOSSIL_DROPS && mPlayerDataManager.ReadStat(GameStatType.NUM_TIMES_PRESTIGED) < 0.01) {
+                    if (mCurPlanetData.curLayerId >= 10 && mPlayerDataManager.ReadStat(GameStatType.NUM_TIMES_PRESTIGED) < 0.01) {
                         allowEarthwormsOnCurrentPlanet = true;
                     }
                 }
@@ -686,7 +686,7 @@ public class ClickGame : Singleton<ClickGame> {
         // allow player to reopen the game and generate new pending coins
         if (mPlayerDataManager.pendingAwayCoins < 0.1d) {
 
-            if (elapsedSeconds < SECONDS_BETWEEN_AUTO_GAME_SAVES) { 
+            if (elapsedSeconds < MIN_SECONDS_FOR_COIN_BONUS_WHILE_AWAY) { 
                 return; 
             }
 
