@@ -726,27 +726,27 @@ public class ClickGame : Singleton<ClickGame> {
 	public double CalculateCoinsEarnedFromTimePeriodWithMinDpsForBossRewards( double seconds ) {
 		// Both values skip the obsidian and final-layer multipliers, so special layers do not
 		// inflate the estimate.
-		double maxCoinsPerSec = dirtLayerLogic.maxHpRawValueNoObsidianOrFinalLayerInAreaMultipliers;
-		double noBonusCoinPerSec = dirtLayerLogic.moneyRawValueNoObsidianOrFinalLayerInAreaMultipliers;
+		double layerMaxHp = dirtLayerLogic.maxHpRawValueNoObsidianOrFinalLayerInAreaMultipliers;
+		double noBonusCoinsPerLayer = dirtLayerLogic.moneyRawValueNoObsidianOrFinalLayerInAreaMultipliers;
 		// Below 0.1 dps a flat 5 dps is used, so boss rewards stay above zero and the hp/dps
 		// division never runs on a near-zero dps.
 		double dpsToUse = player.dps < 0.1d ? 5d : player.dps;
-		double instantKillTimeNeeded = maxCoinsPerSec / dpsToUse;
+		double instantKillTimeNeeded = layerMaxHp / dpsToUse;
         // Each layer is assumed to take its kill time plus 0.8s. For example, max hp 100 at 50 dps
         // kills in 2s, so one layer counts as 2.8s, and 280 seconds pays out 100 layers' worth of
         // raw money.
-        double timeElapsedToUse = seconds / (instantKillTimeNeeded + 0.8f);
-        double coinReward = System.Math.Round(timeElapsedToUse * noBonusCoinPerSec);
+        double layersDestroyed = seconds / (instantKillTimeNeeded + 0.8f);
+        double coinReward = System.Math.Round(layersDestroyed * noBonusCoinsPerLayer);
 		return coinReward;
 	}
 
     public double CalculateCoinsEarnedFromTimePeriod(double seconds) {
-        double maxCoinsPerSec = dirtLayerLogic.maxHpRawValueNoObsidianOrFinalLayerInAreaMultipliers;
-        double noBonusCoinPerSec = dirtLayerLogic.moneyRawValueNoObsidianOrFinalLayerInAreaMultipliers;
+        double layerMaxHp = dirtLayerLogic.maxHpRawValueNoObsidianOrFinalLayerInAreaMultipliers;
+        double noBonusCoinsPerLayer = dirtLayerLogic.moneyRawValueNoObsidianOrFinalLayerInAreaMultipliers;
         double dpsToUse = player.dps;
-        double instantKillTimeNeeded = maxCoinsPerSec / dpsToUse;
-        double timeElapsedToUse = seconds / (instantKillTimeNeeded + 0.8f);
-        double coinReward = System.Math.Round(timeElapsedToUse * noBonusCoinPerSec);
+        double instantKillTimeNeeded = layerMaxHp / dpsToUse;
+        double layersDestroyed = seconds / (instantKillTimeNeeded + 0.8f);
+        double coinReward = System.Math.Round(layersDestroyed * noBonusCoinsPerLayer);
         return coinReward;
     }
 
@@ -851,10 +851,10 @@ public class ClickGame : Singleton<ClickGame> {
         if (mCurPlanetData.currentlyComplete) { return; }
         SoundEffect.Play("dirt_hit_1");
         // Damage one above max hp always finishes the layer in one hit.
-        double coins = dirtLayerLogic.maxHp + 1d;
-        DamageBlock(coins);
+        double damage = dirtLayerLogic.maxHp + 1d;
+        DamageBlock(damage);
         DamageNumber dn = damageNumberPrefab.Spawn<DamageNumber>(numberLabelsParent);
-        dn.Init(coins, mAutoClickX, mAutoClickY + DAMAGE_NUMBER_OFFSET_Y, true);
+        dn.Init(damage, mAutoClickX, mAutoClickY + DAMAGE_NUMBER_OFFSET_Y, true);
     }
 
     //##########################################################
