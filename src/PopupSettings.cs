@@ -259,8 +259,8 @@ public class PopupSettings : PopupBase
 		else
 		{
 			// we don't have gamecenter available. alert the user
-			DialogDataMessageOneButton achievementssDialogData = new DialogDataMessageOneButton( L.Get( "NotSignedInGoogleGamesAchievements" ), UiTransitionType.Grow, null );
-			Singleton<ModalDialogManager>.Instance.ShowDialog<DialogMessageOneButton>( "Achievements button pressed - not signed in Google Play Games", achievementssDialogData );
+			DialogDataMessageOneButton achievementsDialogData = new DialogDataMessageOneButton( L.Get( "NotSignedInGoogleGamesAchievements" ), UiTransitionType.Grow, null );
+			Singleton<ModalDialogManager>.Instance.ShowDialog<DialogMessageOneButton>( "Achievements button pressed - not signed in Google Play Games", achievementsDialogData );
 		}
 	}
 
@@ -632,7 +632,7 @@ public class PopupSettings : PopupBase
 	private void RefreshUi()
 	{
 		// example number format
-		numberFormatExampleLabel.text = L.Get( "SettingsNumberFormat" ).Replace( "[example]", (mNumberFormatExampleNumber).SpecialFormat() );
+		numberFormatExampleLabel.text = L.Get( "SettingsNumberFormat" ).Replace( "[example]", mNumberFormatExampleNumber.SpecialFormat() );
 	}
 
 	/// <summary>
